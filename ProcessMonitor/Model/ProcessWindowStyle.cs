@@ -29,6 +29,6 @@ namespace ProcessMonitor.Model
         /// <summary>
         /// 进程启动配置集合
         /// </summary>
-        public virtual System.Collections.Generic.ICollection<ProcessStartInfo> ProcessStartInfos { get; set; }
+        public virtual ICollection<ProcessStartInfo> ProcessStartInfos { get; set; }
     }
 }

@@ -45,7 +45,7 @@ namespace ProcessMonitor.ViewModels
                 {
                     using (DbContext context = new DbContext())
                     {
-                        _processWindowStyles = context.ProcessWindowStyles.Select(styles => styles).OrderBy(style => style.ProcessWindowStyleNO).ToList();
+                        _processWindowStyles = context.ProcessWindowStyles.OrderBy(style => style.ProcessWindowStyleNO).ToList();
                     }
                 }
                 return _processWindowStyles;
